@@ -6,9 +6,7 @@ using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Animator;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.GameEngine2D.Particle;
-using Sce.PlayStation.HighLevel.GameEngine2D.Scene;
-using Sce.PlayStation.HighLevel.GameEngine2D.Scene.SceneEvents;
-using Support;
+using static Shooter.Support;
 
 
 

@@ -7,9 +7,7 @@ using Sce.PlayStation.HighLevel.GameEngine2D.Animator;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.GameEngine2D.Particle;
 
-using Sce.PlayStation.HighLevel.GameEngine2D.Scene;
-using Sce.PlayStation.HighLevel.GameEngine2D.Scene.SceneEvents;
-using Support;
+using static Shooter.Support;
 using System.Runtime.CompilerServices;
 
 namespace Shooter

@@ -44,8 +44,6 @@ namespace Shooter
 			StarField = Shooter.StarField.Instance;
 			
 			base.AdHocDraw += DrawAdditive;
-
-			defaultEnemyBulletS.Clear();
 		}
 		
 		public void TriggerExplosion2(float X, float Y)

@@ -1,0 +1,7 @@
+namespace Shooter
+{
+	public class OverlayMessage
+	{
+		public delegate void OverlayMessageHandler();
+	}
+}
