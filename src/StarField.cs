@@ -61,7 +61,9 @@ namespace Shooter
 		
 		private PlayerShip PlayerShip;
 		private EnemyShips EnemyShips;
-		private ScoreMultiplier ScoreMultiplier;
+		public ScoreMultiplier ScoreMultiplier;
+		public EnemyIconDrop EnemyIconDrop;
+		public bullet2Explosion bullet2Explosion;
 		
 		private StarField()
 		{
@@ -116,15 +118,15 @@ namespace Shooter
 			
 			EnemyShips = EnemyShips.Instance;
 			ScoreMultiplier = new ScoreMultiplier();
-			EnemyIconDrop enemyIconDrop = new EnemyIconDrop();
-			bullet2Explosion explosion = new bullet2Explosion();
-			EnemyShips.EnemyShipsInit(ScoreMultiplier, enemyIconDrop, explosion);
+			EnemyIconDrop = new EnemyIconDrop();
+			bullet2Explosion = new bullet2Explosion();
+			EnemyShips.EnemyShipsInit(ScoreMultiplier, EnemyIconDrop, bullet2Explosion);
 			
 			NoCleanupScene scene = Game.Instance.GameScene;
 			scene.AddChild(EnemyShips);
 			scene.AddChild(ScoreMultiplier);
-			scene.AddChild(enemyIconDrop);
-			scene.AddChild(explosion);
+			scene.AddChild(EnemyIconDrop);
+			scene.AddChild(bullet2Explosion);
 		}
 		
 		public void Tick(float dt)
