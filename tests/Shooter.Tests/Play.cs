@@ -61,7 +61,7 @@ namespace Shooter.Tests
 		{
 			string output = "";
 			for (int i = 0; i < count; i++)
-				output = Frame(buttons);
+				output += Frame(buttons);
 			return output;
 		}
 

@@ -155,7 +155,8 @@ namespace Shooter.Tests
 			Play.Frame("Start");
 			Assert.Equal(1, Play.Field.isPaused());
 			string before = Play.Frame("Right");
-			string paused = Play.Frames(5, "Right");
+			Play.Frames(4, "Right");
+			string paused = Play.Frame("Right");
 			Assert.StartsWith("frame ", paused);
 			Assert.Equal(before.Substring(before.IndexOf(':')), paused.Substring(paused.IndexOf(':')));
 			Assert.Equal(416, Ship.getPlayerX());
