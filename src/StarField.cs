@@ -152,7 +152,7 @@ namespace Shooter
 				{
 					m_gameState = GameState.ROUND_COMPLETE;
 					m_stateTimer = ROUND_STAGE_TICKS;
-					// Clears icons, tokens and explosions as they are drawn this frame.
+					// Icons and tokens drawn this frame are cleared; explosions skip this draw.
 					m_flushObjects = 1;
 				}
 				break;
