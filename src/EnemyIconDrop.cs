@@ -224,7 +224,7 @@ namespace Shooter
 						Pickups[ActiveBullets - 1] = shot;
 						--ActiveBullets;
 						--i;
-						return;
+						continue;
 
 					}
 					int rows;

@@ -300,6 +300,7 @@ namespace Shooter {
                     if(m_weaponAnim != null)
                     {
                         RemoveChild(m_weaponAnim, false);
+                        m_weaponAnim = null;
                     }
 
                     switch (playerBullettype)

@@ -173,7 +173,7 @@ namespace Shooter
 						if (EnemyShips.enemyToMuitplyerCollision (shot.Position.X, shot.Position.Y, x, y)) {
 							SoundSystem.Instance.Play ("/Sfx/scoreMultplierMoving.wav", 1.0f, false);
 							shot.state = 1;
-							return;
+							continue;
 
 						}
 					}
@@ -226,6 +226,7 @@ namespace Shooter
 							defaultEnemyBulletS [ActiveBullets - 1] = shot;
 							--ActiveBullets;
 							--i;
+							continue;
 
 						}
 

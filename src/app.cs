@@ -97,7 +97,7 @@ namespace Shooter
 					di--;
 					
 					this.RemoveChild(bullet.explosion, true);
-					return;
+					continue;
 				}
 			
 				

@@ -76,6 +76,17 @@ namespace Shooter.Tests
 			Assert.Contains("EnemyBullet10.png", Play.Frame());
 			Play.Field.loseLife();
 			Assert.DoesNotContain("EnemyBullet10.png", Play.Frame());
+
+			// A token that reaches the corner in the frame a life is lost is removed once.
+			tokens.FireMulitplyer(Ship.getPlayerX() + 44, 200, false, 0);
+			Play.Frames(40);
+			ScoreMultiplier.Bullet token = tokens.defaultEnemyBulletS[0];
+			while (token.Position.X - (token.Position.X - 24) * 0.065f >= 25)
+				Play.Frame();
+			Play.Field.loseLife();
+			Assert.DoesNotContain("Token.png", Play.Frame());
+			tokens.FireMulitplyer(100, 300, false, 1);
+			Assert.Contains("EnemyBullet10.png", Play.Frame());
 		}
 
 		[Fact]
