@@ -238,21 +238,15 @@ namespace Shooter
 					case Pickup_type.Weapont_2:
 						rows = 8;
 						cols = 4;
-						int x2 = ((int)shot.frame % rows);
-						int y2 = ((int)shot.frame / cols);
 						break;
 					case Pickup_type.Weapont_3:
 						rows = 4;
 						cols = 4;
-						int x3 = ((int)shot.frame % rows);
-						int y3 = ((int)shot.frame / cols);
 						break;
 
 					default:
 						rows = 4;
 						cols = 4;
-						int x1 = ((int)shot.frame % rows);
-						int y1 = ((int)shot.frame / cols);
 						break;
 
 

@@ -63,9 +63,9 @@ namespace Shooter
             // Layer 10 puts the sprite batch above the children added without a layer.
             GameScene.AddChild(SpriteBatch,10);
             Vector2 effectVelocity=new Vector2(.01f, .01f);
-            Vector2 location= new Vector2((float) 128f, (float) 128f);
+            Vector2 location= new Vector2(128f, 128f);
             // Spawns 256 red particles at (128, 128) into the manager added above.
-            Game.Instance.ParticleEffects.AddParticlesBurst(256, (Vector2) location,(Vector2)effectVelocity, Support.Color(255, 10, 10, 255), 8.25f, 1.0f);
+            Game.Instance.ParticleEffects.AddParticlesBurst(256, location,effectVelocity, Support.Color(255, 10, 10, 255), 8.25f, 1.0f);
             
             // Sprites are precached and the field built before it joins the scene.
             StarField.PrecacheSprites();
@@ -91,7 +91,7 @@ namespace Shooter
                 // Only one of TickGame or TickTitle is scheduled at a time.
                 Scheduler.Instance.Unschedule(GameScene, TickGame);
                 Scheduler.Instance.Schedule(TitleScene, TickTitle);
-                var scene = new TransitionSolidFade((Scene) TitleScene);
+                var scene = new TransitionSolidFade(TitleScene);
                 scene.PreviousScene = Director.Instance.CurrentScene;
                 scene.Duration = 1.5f;
                 scene.Tween = new DTween(Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Linear);
@@ -122,7 +122,7 @@ namespace Shooter
         {
             Scheduler.Instance.Unschedule(TitleScene, TickTitle);
             Scheduler.Instance.Schedule(GameScene, TickGame);
-            var scene = new TransitionSolidFade((Scene) GameScene);
+            var scene = new TransitionSolidFade(GameScene);
             scene.PreviousScene = Director.Instance.CurrentScene;
             scene.Duration = 1.5f;
             scene.Tween = new DTween(Sce.PlayStation.HighLevel.GameEngine2D.Base.Math.Linear);

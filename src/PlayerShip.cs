@@ -643,7 +643,6 @@ namespace Shooter {
                 float posx = playerShipThruster.Position.X - playerShipThruster.TextureInfo.TileSizeInPixelsf.X / 2.0f;
                 float posy = playerShipThruster.Position.Y - playerShipThruster.TextureInfo.TileSizeInPixelsf.Y / 2.0f;
                 playerShipThruster.Quad.T = new Vector2(posx, posy);
-                playerShipThruster.TileIndex2D = playerShipThruster.TileIndex2D;
 
 
                 TRS drawQuad = playerShipThruster.Quad;

@@ -321,8 +321,7 @@ namespace Shooter
 			{
 				// Lets a sprite type be assigned where a sprite is expected; each conversion
 				// creates a new sprite with default colour, tile and additive blending.
-				FakeBatchSprite tmp = new FakeBatchSprite(spriteID);
-				return tmp;
+				return new FakeBatchSprite(spriteID);
 			}
 			//=============================================================
 			

@@ -56,10 +56,10 @@ namespace Shooter
 			Bullet bullet = defaultEnemyBulletS[ActiveBullets];
 			
 			// The sprite is created once per pooled entry and reused on later triggers.
-			if ( (object)bullet.explosion == null )
+			if ( bullet.explosion == null )
 			{
 			
-				bullet.explosion = (SpriteBatch.FakeBatchSprite) SpriteBatchType.bulletExplosion3;
+				bullet.explosion = SpriteBatchType.bulletExplosion3;
 			}
 			
 			bullet.explosion.Position = new Vector2(X + 44, Y + 32);
