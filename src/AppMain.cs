@@ -64,8 +64,8 @@ namespace Shooter
             // -3.0 gives -6.0, plus 2*pi, so about 0.283.
             float difference = wantedAngle - fromAngle;
 
-            while (difference > 3.1415927f) difference -= 6.2831855f;
-            while (difference <-3.1415927f) difference += 6.2831855f;
+            while (difference > FMath.PI) difference -= 2.0f * FMath.PI;
+            while (difference <-FMath.PI) difference += 2.0f * FMath.PI;
 
             return difference;
         }

@@ -173,7 +173,7 @@ namespace Shooter
 
 					// Icons drift toward the player's side and stop at Y 100 at one edge or Y 394
 					// (480 - 86) at the other. Only once stopped does lifeTimer count frames.
-					if (PlayerShip.getPlayerToporBottom() == 0) {
+					if (PlayerShip.getPlayerToporBottom() == PlayerShip.SHIP_AT_BOTTOM) {
 						if (shot.Sprite.Position.Y > 100.0f) {
 							shot.Sprite.Position = new Vector2 (shot.Sprite.Position.X, shot.Sprite.Position.Y - WaveData.defaultEnemyIconSpeed);
 						} else {

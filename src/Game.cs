@@ -37,7 +37,7 @@ namespace Shooter
             TitleScene.AddChild(Title);
             
             // Same pixel-matched view as the game camera, applied to the title scene.
-            Vector2 screenSize = new Vector2(960, 544);
+            Vector2 screenSize = GlobalSettings.ScreenSize;
             ((Camera2D) TitleScene.Camera).SetViewFromHeightAndCenter(screenSize.Y, screenSize/2.0f);
             
             GameScene = new NoCleanupScene();

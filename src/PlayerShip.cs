@@ -22,7 +22,7 @@ namespace Shooter {
 		private static StarField StarField;
 		public float DEFAULT_PLAYER_SHIP_X_POSITION = 416;
 		public float DEFAULT_PLAYER_SHIP_Y_POSITION = 12;
-		public float DEFAULT_PLAYER_SHIP_Y_POSITION_BOTTOM = 544 - (110);
+		public float DEFAULT_PLAYER_SHIP_Y_POSITION_BOTTOM = GlobalSettings.ScreenSize.Y - 110;
 		public float playerShipSpeed;
 		public float shipVolcityX;
 		public int SHIP_AT_TOP = 1;
@@ -103,7 +103,7 @@ namespace Shooter {
 		public void resetPlayer(){
 			playerShip.Position = new Vector2 (DEFAULT_PLAYER_SHIP_X_POSITION,DEFAULT_PLAYER_SHIP_Y_POSITION);
 			playerShip.FlipV = false;
-			playerTopBottom = 0;
+			playerTopBottom = SHIP_AT_BOTTOM;
 			swapSidesEffectTimer = 0;
 			StarField.setupShipScoreSheetTop();//Display score sheet on correct side
 			playerBullettype = 1;
@@ -115,7 +115,7 @@ namespace Shooter {
 		public void resetPlayer1(){
 			playerShip.Position = new Vector2 (DEFAULT_PLAYER_SHIP_X_POSITION+17,DEFAULT_PLAYER_SHIP_Y_POSITION);
 			playerShip.FlipV = false;
-			playerTopBottom = 0;
+			playerTopBottom = SHIP_AT_BOTTOM;
 			swapSidesEffectTimer = 0;
 			StarField.setupShipScoreSheetTop();//Display score sheet on correct side
 			playerBullettype = 1;
@@ -369,7 +369,7 @@ namespace Shooter {
 			playerShip.Position = new Vector2 (playerShip.Position.X+shipVolcityX,playerShip.Position.Y);
 			// The X clamp keeps the ship between -32 and 896. That lets half of a 64-pixel-wide
 			// ship leave the 960-pixel screen on either side.
-			Vector2 playerPos=new Vector2(FMath.Clamp (playerShip.Position.X, -32, 960 - 64), playerShip.Position.Y);
+			Vector2 playerPos=new Vector2(FMath.Clamp (playerShip.Position.X, -32, GlobalSettings.ScreenSize.X - 64), playerShip.Position.Y);
 
 			if (playerTopBottom == SHIP_AT_BOTTOM) {
 				playerShip.Position = playerPos+playerThrust;

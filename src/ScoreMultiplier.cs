@@ -205,7 +205,7 @@ namespace Shooter
 						}
 					} else {
 						Vector2 posf = new Vector2 (24.0f, 8.0f);
-						if (PlayerShip.getPlayerToporBottom () != 0) {
+						if (PlayerShip.getPlayerToporBottom () != PlayerShip.SHIP_AT_BOTTOM) {
 							// When the player is at the bottom, the target is below the screen at
 							// Y 496.
 							posf = new Vector2 (24.0f, 480.0f + 16.0f);
