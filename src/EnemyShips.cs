@@ -120,10 +120,10 @@ namespace Shooter
 			Enemy enemy = Enemies[e];
 			float x = enemy.outer.Position.X;
 			float y = enemy.outer.Position.Y;
-			int shipAtTop = PlayerShip.getPlayerToporBottom();
+			int playerSide = PlayerShip.getPlayerToporBottom();
 			
-			ScoreMultiplier.FireMulitplyer(x, y, shipAtTop == PlayerShip.SHIP_AT_TOP, enemy.type);
-			EnemyIconDrop.TriggerIcon(x, y, shipAtTop, WaveData.enemyPickupDrops);
+			ScoreMultiplier.FireMulitplyer(x, y, playerSide == PlayerShip.SHIP_AT_TOP, enemy.type);
+			EnemyIconDrop.TriggerIcon(x, y, playerSide, WaveData.enemyPickupDrops);
 			if (bulletType == 2)
 				bullet2Explosion.TriggerExplosion2(x, y);
 			

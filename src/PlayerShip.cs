@@ -35,7 +35,7 @@ namespace Shooter {
 		// temporary quad to hold the quad position component for the last draw - used to account for offset drawing (partially visible on screen but centre is not)
 		private TRS m_lastDrawQuad = new TRS();
 
-		private static int oldShip = 0;
+		private static int stunTimer = 0;
 
 		private static upgradeScreen upgradeScreen;
 		private static int respawnPlayer;
@@ -124,7 +124,7 @@ namespace Shooter {
 		}
 		
 		public void stunShip(int stun){
-			oldShip=stun;
+			stunTimer=stun;
 		}
 
 		public void PlayerShipInit ()
@@ -246,11 +246,11 @@ namespace Shooter {
 				return;
 			}
 
-			bool f = false;
+			bool fire = false;
 			if (StarField.getGameState () == StarField.GameState.ENTER_NAME) {
-				f = PlayerInput.fireButton ();
+				fire = PlayerInput.fireButton ();
 			} else {
-				f = PlayerInput.fireButtonAuto () || GlobalSettings.CHEAT_AUTO_FIRE;
+				fire = PlayerInput.fireButtonAuto () || GlobalSettings.CHEAT_AUTO_FIRE;
 			}
 			// Reload is set again every tick from the weapon type, so upgrades in the loop below
 			// subtract from a fresh base and never accumulate.
@@ -266,7 +266,7 @@ namespace Shooter {
 					break;
 			}
 			
-			if (oldShip>0){
+			if (stunTimer>0){
 				return;
 			}
 			if(playerShip.Visible==false&&playerHit==0)
@@ -291,7 +291,7 @@ namespace Shooter {
 				// Firing is blocked until playerHit has dropped at least
 				// DELAYBEFORE_REAPEARING_SHIP below its starting value. That keeps a freshly hit
 				// ship from shooting.
-				if(f&&playerHit<=playerMaxHit-DELAYBEFORE_REAPEARING_SHIP){
+				if(fire&&playerHit<=playerMaxHit-DELAYBEFORE_REAPEARING_SHIP){
 					lastFire=0;
 					// The bullet's Y nudge is +2 at the bottom (playerTopBottom 0) and -2 at the
 					// top (playerTopBottom 1), because playerTopBottom*-2+1 maps 0/1 to +1/-1.
@@ -348,8 +348,8 @@ namespace Shooter {
 				return;
 			// A stun counts down here, one tick per call. Fire and swap only read it, so this
 			// method alone ends a stun.
-			if(oldShip>0){
-				oldShip--;
+			if(stunTimer>0){
+				stunTimer--;
 				return;
 			}
 			// Each of the 4 speed upgrades adds 1 to the base of 3, giving at most 7 pixels per
@@ -393,9 +393,9 @@ namespace Shooter {
         }
 
 		public void playerSwapTopBottom() {
-			bool f = PlayerInput.ShoulderButtons ();
+			bool swap = PlayerInput.ShoulderButtons ();
 
-			if (oldShip>0){
+			if (stunTimer>0){
 				return;
 			}
 			if(playerShip.Visible==false&&playerHit==0)
@@ -416,7 +416,7 @@ namespace Shooter {
 				if (StarField.getGameState () == StarField.GameState.ROUND_COMPLETE) {
 					return;
 				}
-				if(f&&playerHit<=playerMaxHit-DELAYBEFORE_REAPEARING_SHIP){
+				if(swap&&playerHit<=playerMaxHit-DELAYBEFORE_REAPEARING_SHIP){
 					Support.SoundSystem.Instance.Play ("/Sfx/swapTopBottomScreen.wav", false);
 					swapSidesEffectTimer=64;
 				}
@@ -440,25 +440,25 @@ namespace Shooter {
 		}
 		private static int thrustSFXTimer=0;
 		public void playerThrustControl(){
-			bool tH=PlayerInput.thrustButton();
+			bool thrust=PlayerInput.thrustButton();
 			if (StarField.getGameState () == StarField.GameState.ENTER_NAME){
 				return;
 			}
 			if(playerShip.Visible==false&&playerHit==0)
 				return;
 			if (StarField.getGameState () == StarField.GameState.ENEMY_SHIP_SCORE_DISPLAY) {
-				tH=false;
+				thrust=false;
 			}
 			if (StarField.getGameState () == StarField.GameState.ROUND_COMPLETE) {
-				tH=false;
+				thrust=false;
 			}
-			if(tH==false){
+			if(thrust==false){
 				thrustSFXTimer=0;
 				Support.SoundSystem.Instance.Stop ("/Sfx/Thrust.wav");
 			}
 			// A running swap also drives the thrust, which carries the ship toward the other side.
 			// Only real button thrust plays the sound, restarted every 32 ticks.
-			if(tH==true||swapSidesEffectTimer>0){
+			if(thrust==true||swapSidesEffectTimer>0){
 				if(swapSidesEffectTimer==0){
 					if(thrustSFXTimer==0){
 						thrustSFXTimer=32;
